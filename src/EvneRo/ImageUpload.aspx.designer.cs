@@ -1,0 +1,7 @@
+namespace EvneRo
+{
+    public partial class ImageUpload
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
