@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SaveText.aspx.cs" Inherits="EvneRo.SaveText" %>

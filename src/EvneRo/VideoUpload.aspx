@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="VideoUpload.aspx.cs" Inherits="EvneRo.VideoUpload" %>
