@@ -91,8 +91,7 @@ public class AdminTests(Site site)
     public async Task ReportListsEachSubscriberWithAnEmail()
     {
         var email = $"{Guid.NewGuid():N}@example.com";
-        await site.Client().PostAsync("Default.aspx", new FormUrlEncodedContent(
-            new Dictionary<string, string> { ["m"] = "subscribe", ["name"] = "Jo, Smith", ["email"] = email }));
+        await site.Subscribe("Jo, Smith", email);
 
         var response = await Site.Click(await Admin(), "AdminPage.aspx", "btnReport");
         var lines = (await response.Content.ReadAsStringAsync()).Split('\n');

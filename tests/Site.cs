@@ -75,6 +75,11 @@ public sealed class Site : IDisposable
         return await Post(client, url, new FormUrlEncodedContent(fields));
     }
 
+    // The home page's subscribe form.
+    public async Task<string> Subscribe(string name, string email) =>
+        await (await Post(Client(), "Default.aspx", new FormUrlEncodedContent(new Dictionary<string, string>
+            { ["m"] = "subscribe", ["name"] = name, ["email"] = email }))).Content.ReadAsStringAsync();
+
     public static Task<HttpResponseMessage> LogIn(HttpClient client, string user, string password) =>
         PostBack(client, "Login.aspx", new()
             { ["Login1$UserName"] = user, ["Login1$Password"] = password, ["Login1$LoginButton"] = "Log In" });

@@ -31,14 +31,12 @@ public class VisitorTests(Site site)
     {
         var email = $"o'brien.{Guid.NewGuid():N}@example.com";
         int Count(string address) => site.Data("subscribers.xml").Descendants("email").Count(e => e.Value == address);
-        Task<string> Subscribe(string name, string address) => site.Client().PostAsync("Default.aspx", new FormUrlEncodedContent(
-            new Dictionary<string, string> { ["m"] = "subscribe", ["name"] = name, ["email"] = address })).Result.Content.ReadAsStringAsync();
 
-        Assert.Contains("<div id=\"divMsg\">Thank you for registering with us.</div>", await Subscribe("Pat O'Brien", email));
-        await Subscribe("Pat", email);
+        Assert.Contains("<div id=\"divMsg\">Thank you for registering with us.</div>", await site.Subscribe("Pat O'Brien", email));
+        await site.Subscribe("Pat", email);
         Assert.Equal(1, Count(email));
 
-        Assert.DoesNotContain("Thank you", await Subscribe("", "nameless@example.com"));
+        Assert.DoesNotContain("Thank you", await site.Subscribe("", "nameless@example.com"));
         Assert.Equal(0, Count("nameless@example.com"));
     }
 
