@@ -17,6 +17,8 @@ public class AdminTests(Site site)
     static Task<HttpResponseMessage> Upload(HttpClient admin, string url, string fileName) =>
         Site.Post(admin, url, new MultipartFormDataContent { { new ByteArrayContent([1, 2, 3]), "file", fileName } });
 
+    static string At(HttpResponseMessage response) => response.RequestMessage!.RequestUri!.AbsolutePath;
+
     static string Src(string page, string id) => Regex.Match(page, $"id=\"{id}\" src=\"([^\"]*)\"").Groups[1].Value;
 
     [Fact]
@@ -24,17 +26,17 @@ public class AdminTests(Site site)
     {
         var browser = site.Client();
         var response = await browser.GetAsync("AdminPage.aspx");
-        Assert.Equal("/Login.aspx", response.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Equal("/Login.aspx", At(response));
 
         response = await Site.LogIn(browser, "admin", "wrong");
-        Assert.Equal("/Login.aspx", response.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Equal("/Login.aspx", At(response));
         Assert.Contains("Your login attempt was not successful", await response.Content.ReadAsStringAsync());
 
         response = await Site.LogIn(browser, "admin", "");
         Assert.DoesNotContain("Your login attempt was not successful", await response.Content.ReadAsStringAsync());
 
         response = await (await Admin()).GetAsync("AdminPage.aspx");
-        Assert.Equal("/AdminPage.aspx", response.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Equal("/AdminPage.aspx", At(response));
         Assert.Contains("btnSave", await response.Content.ReadAsStringAsync());
     }
 
@@ -108,9 +110,9 @@ public class AdminTests(Site site)
         var admin = await Admin();
 
         var response = await Site.Click(admin, "AdminPage.aspx", "btnLogout");
-        Assert.Equal("/Login.aspx", response.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Equal("/Login.aspx", At(response));
 
         response = await admin.GetAsync("AdminPage.aspx");
-        Assert.Equal("/Login.aspx", response.RequestMessage!.RequestUri!.AbsolutePath);
+        Assert.Equal("/Login.aspx", At(response));
     }
 }
