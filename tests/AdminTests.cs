@@ -14,8 +14,10 @@ public class AdminTests(Site site)
         return admin;
     }
 
-    static Task<HttpResponseMessage> Upload(HttpClient admin, string url, string fileName) =>
-        Site.Post(admin, url, new MultipartFormDataContent { { new ByteArrayContent([1, 2, 3]), "file", fileName } });
+    static Task<HttpResponseMessage> Upload(HttpClient client, string url, string fileName) =>
+        client.PostAsync(url, new MultipartFormDataContent { { new ByteArrayContent([1, 2, 3]), "file", fileName } });
+
+    int Files(string folder) => Directory.GetFiles(Path.Combine(site.Root, folder)).Length;
 
     static string At(HttpResponseMessage response) => response.RequestMessage!.RequestUri!.AbsolutePath;
 
@@ -50,6 +52,11 @@ public class AdminTests(Site site)
         Assert.Equal(html, await response.Content.ReadAsStringAsync());
         Assert.Contains(site.Data("text.xml").Descendants("value"), v => v.Value == html);
         Assert.Contains($"<div id=\"cvContact\">{html}</div>", await site.Client().GetStringAsync(""));
+
+        response = await site.Client().PostAsync("SaveText.aspx",
+            new FormUrlEncodedContent(new Dictionary<string, string> { ["id"] = "cvContact", ["value"] = "Visitor" }));
+        Assert.Equal("/Login.aspx", At(response));
+        Assert.DoesNotContain(site.Data("text.xml").Descendants("value"), v => v.Value == "Visitor");
     }
 
     [Fact]
@@ -57,6 +64,12 @@ public class AdminTests(Site site)
     {
         var admin = await Admin();
         var saved = Src(await admin.GetStringAsync("AdminPage.aspx"), "houseImage3");
+        var files = Files("uploaded-content");
+
+        Assert.Equal("/Login.aspx", At(await Upload(site.Client(), "ImageUpload.aspx?key=house3", "Front.jpg")));
+        Assert.False((await Upload(admin, "ImageUpload.aspx?key=house3", "Plan.pdf")).IsSuccessStatusCode);
+        Assert.Equal(files, Files("uploaded-content"));
+        Assert.Equal(saved, Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3"));
 
         await Upload(admin, "ImageUpload.aspx?key=house3", "Front.JPG");
         var uploaded = Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3");
@@ -78,6 +91,11 @@ public class AdminTests(Site site)
     {
         var admin = await Admin();
         await admin.GetStringAsync("AdminPage.aspx");
+        var files = Files("uploaded-video");
+        Assert.False((await admin.PostAsync("VideoUpload.aspx", new StringContent(""))).IsSuccessStatusCode);
+        Assert.False((await Upload(admin, "VideoUpload.aspx", "Notes.txt")).IsSuccessStatusCode);
+        Assert.Equal(files, Files("uploaded-video"));
+
         await Upload(admin, "VideoUpload.aspx", "Tour.MP4");
         await Site.Click(admin, "AdminPage.aspx?mode=edit", "btnSave");
 

@@ -52,14 +52,17 @@
             var html = el.classList.contains('html');
             el.addEventListener('blur', function () {
                 var body = new URLSearchParams({ id: el.id, value: html ? el.innerHTML : el.textContent });
-                fetch('SaveText.aspx', { method: 'POST', body: body }).then(function (r) { return r.text(); })
-                    .then(function (value) { if (html) el.innerHTML = value; else el.textContent = value; });
+                fetch('SaveText.aspx', { method: 'POST', body: body }).then(function (r) { if (!r.ok || r.redirected) throw r; return r.text(); })
+                    .then(function (value) { if (html) el.innerHTML = value; else el.textContent = value; }, function () { alert('The text was not saved.'); });
             });
         });
         function upload(input, url) {
             var data = new FormData();
             data.append('file', input.files[0]);
-            fetch(url, { method: 'POST', body: data }).then(function () { location = 'AdminPage.aspx?mode=edit'; });
+            fetch(url, { method: 'POST', body: data }).then(function (r) {
+                if (!r.ok || r.redirected) alert('The file was not saved.');
+                location = 'AdminPage.aspx?mode=edit';
+            });
         }
     </script>
 </body>

@@ -266,6 +266,7 @@ namespace EvneRo
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -286,6 +287,7 @@ namespace EvneRo
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -296,36 +298,38 @@ namespace EvneRo
                 StringBuilder strSB = new StringBuilder();
 
                 string fileToDownload = MapPath("/reports/") + "subscribers.csv";
-                StreamWriter writer = new StreamWriter(fileToDownload);
-
-                DataSet ds = new DataSet();
-                ds.ReadXml(MapPath("/database/") + "subscribers.xml");
-                DataTable dtbl = ds.Tables[0];
-
-                WriteColumnNameForReport(writer);
-                writer.Write(Environment.NewLine);
-
-                if (dtbl.Rows.Count > 0)
+                using (StreamWriter writer = new StreamWriter(fileToDownload))
                 {
-                    for (int j = 0; j < dtbl.Rows.Count; j++)
+                    DataSet ds = new DataSet();
+                    ds.ReadXml(MapPath("/database/") + "subscribers.xml");
+                    DataTable dtbl = ds.Tables[0];
+
+                    WriteColumnNameForReport(writer);
+                    writer.Write(Environment.NewLine);
+
+                    if (dtbl.Rows.Count > 0)
                     {
-                        if (dtbl.Rows[j]["email"].ToString() != "")
+                        for (int j = 0; j < dtbl.Rows.Count; j++)
                         {
-                            AddComma(dtbl.Rows[j]["name"].ToString(), strSB);
-                            AddComma(dtbl.Rows[j]["email"].ToString(), strSB);
-                            strSB.Append(Environment.NewLine);
+                            if (dtbl.Rows[j]["email"].ToString() != "")
+                            {
+                                AddComma(dtbl.Rows[j]["name"].ToString(), strSB);
+                                AddComma(dtbl.Rows[j]["email"].ToString(), strSB);
+                                strSB.Append(Environment.NewLine);
+                            }
                         }
                     }
+
+
+                    writer.Write(strSB.ToString());
+                    writer.Close();
                 }
-
-
-                writer.Write(strSB.ToString());
-                writer.Close();
 
                 DownloadFile(fileToDownload, "subscribers.csv");
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -342,6 +346,7 @@ namespace EvneRo
             catch (Exception exc)
             {
                 string strMessage = exc.Message.ToString();
+                throw;
             }
         }
 

@@ -8,6 +8,7 @@ public partial class defaultPage : System.Web.UI.Page
 {
     public string _website = ConfigurationManager.AppSettings["websiteDomainName"];
     public string _ytvideoid = string.Empty;
+    private static readonly object _subscribersLock = new object();
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -197,24 +198,27 @@ public partial class defaultPage : System.Web.UI.Page
             {
                 try
                 {
-                    DataSet ds = new DataSet();
-                    ds.ReadXml(MapPath("/database/") + "subscribers.xml");
-                    DataTable dtbl = ds.Tables[0];
-
-                    DataView dv = dtbl.DefaultView;
-                    dv.RowFilter = "email = '" + txtEmail.Replace("'", "''") + "'";
-
-                    if (dv.Count == 0)
+                    lock (_subscribersLock)
                     {
-                        DataRow drow;
-                        drow = dtbl.NewRow();
+                        DataSet ds = new DataSet();
+                        ds.ReadXml(MapPath("/database/") + "subscribers.xml");
+                        DataTable dtbl = ds.Tables[0];
 
-                        drow["name"] = txtName;
-                        drow["email"] = txtEmail;
+                        DataView dv = dtbl.DefaultView;
+                        dv.RowFilter = "email = '" + txtEmail.Replace("'", "''") + "'";
 
-                        dtbl.Rows.Add(drow);
-                        ds.AcceptChanges();
-                        WriteSubscribers(ds);
+                        if (dv.Count == 0)
+                        {
+                            DataRow drow;
+                            drow = dtbl.NewRow();
+
+                            drow["name"] = txtName;
+                            drow["email"] = txtEmail;
+
+                            dtbl.Rows.Add(drow);
+                            ds.AcceptChanges();
+                            WriteSubscribers(ds);
+                        }
                     }
                     divMsg.InnerText = "Thank you for registering with us.";
                 }

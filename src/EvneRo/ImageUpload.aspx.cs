@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Web;
 
 namespace EvneRo
 {
@@ -7,12 +8,21 @@ namespace EvneRo
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (string.IsNullOrEmpty(Session["ADMIN"] as string))
+            {
+                Response.Redirect("Login.aspx");
+            }
+
             try
             {
                 string fileName = Path.GetFileName(Request.Files[0].FileName);
                 string guid = Guid.NewGuid().ToString();
                 string key = Request.Params["key"];
                 string extension = Path.GetExtension(Request.Files[0].FileName).ToLower();
+                if (!MimeMapping.GetMimeMapping(extension).StartsWith("image/"))
+                {
+                    throw new NotSupportedException("Only a picture can be uploaded.");
+                }
                 string internalPath = Server.MapPath("uploaded-content") + "/" + guid + extension;
                 Request.Files[0].SaveAs(internalPath);
                 string sessionKey = key + "_image";
@@ -20,6 +30,7 @@ namespace EvneRo
             }
             catch (Exception ex)
             {
+                throw;
             }
 
             Response.ContentType = "text/plain";

@@ -8,6 +8,11 @@ namespace EvneRo
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (string.IsNullOrEmpty(Session["ADMIN"] as string))
+            {
+                Response.Redirect("Login.aspx");
+            }
+
             string controlID = Request.Params["id"];
             string controlValue = Request.Params["value"];
             Save(controlID, controlValue);
@@ -42,6 +47,7 @@ namespace EvneRo
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
     }
