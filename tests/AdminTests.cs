@@ -71,7 +71,7 @@ public class AdminTests(Site site)
         Assert.Equal(files, Files("uploaded-content"));
         Assert.Equal(saved, Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3"));
 
-        await Upload(admin, "ImageUpload.aspx?key=house3", "Front.JPG");
+        (await Upload(admin, "ImageUpload.aspx?key=house3", "Front.JPG")).EnsureSuccessStatusCode();
         var uploaded = Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3");
         Assert.Matches(@"^uploaded-content/[0-9a-f-]{36}\.jpg$", uploaded);
         Assert.True(File.Exists(Path.Combine(site.Root, uploaded)));
@@ -79,7 +79,7 @@ public class AdminTests(Site site)
         await Site.Click(admin, "AdminPage.aspx?mode=edit", "btnCancel");
         Assert.Equal(saved, Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3"));
 
-        await Upload(admin, "ImageUpload.aspx?key=house3", "Front.JPG");
+        (await Upload(admin, "ImageUpload.aspx?key=house3", "Front.JPG")).EnsureSuccessStatusCode();
         uploaded = Src(await admin.GetStringAsync("AdminPage.aspx?mode=edit"), "houseImage3");
         var page = await (await Site.Click(admin, "AdminPage.aspx?mode=edit", "btnSave")).Content.ReadAsStringAsync();
         Assert.Contains($"<img src=\"{uploaded}\"", page);
@@ -96,7 +96,7 @@ public class AdminTests(Site site)
         Assert.False((await Upload(admin, "VideoUpload.aspx", "Notes.txt")).IsSuccessStatusCode);
         Assert.Equal(files, Files("uploaded-video"));
 
-        await Upload(admin, "VideoUpload.aspx", "Tour.MP4");
+        (await Upload(admin, "VideoUpload.aspx", "Tour.MP4")).EnsureSuccessStatusCode();
         await Site.Click(admin, "AdminPage.aspx?mode=edit", "btnSave");
 
         var name = site.Data("videos.xml").Descendants("filename").Single().Value;
