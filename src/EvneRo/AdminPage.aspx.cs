@@ -108,9 +108,6 @@ namespace EvneRo
         {
             string controlID = string.Empty;
 
-            string strCV = string.Empty;
-            string strCBA = string.Empty;
-
             DataSet ds = new DataSet();
             ds.ReadXml(MapPath("/database/") + "text.xml");
             DataTable dtb = ds.Tables[0];
@@ -171,12 +168,10 @@ namespace EvneRo
                             cvBlackBold.InnerText = dr["value"].ToString();
                             break;
                         case "cvContact":
-                            strCV = dr["value"].ToString();
-                            cvContact.InnerHtml = HttpUtility.HtmlDecode(new System.Xml.Linq.XElement("HTMLMessage", new System.Xml.Linq.XCData(strCV)).Value);
+                            cvContact.InnerHtml = HttpUtility.HtmlDecode(new System.Xml.Linq.XElement("HTMLMessage", new System.Xml.Linq.XCData(dr["value"].ToString())).Value);
                             break;
                         case "cvAddress":
-                            strCBA = dr["value"].ToString();
-                            cvAddress.InnerHtml = HttpUtility.HtmlDecode(new System.Xml.Linq.XElement("HTMLMessage", new System.Xml.Linq.XCData(strCBA)).Value);
+                            cvAddress.InnerHtml = HttpUtility.HtmlDecode(new System.Xml.Linq.XElement("HTMLMessage", new System.Xml.Linq.XCData(dr["value"].ToString())).Value);
                             break;
                         case "cvLogoText":
                             cvLogoText.InnerText = dr["value"].ToString();

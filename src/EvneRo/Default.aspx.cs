@@ -97,9 +97,6 @@ public partial class defaultPage : System.Web.UI.Page
     {
         string controlID = string.Empty;
 
-        string strCV = string.Empty;
-        string strCBA = string.Empty;
-
         DataSet ds = new DataSet();
         ds.ReadXml(MapPath("/database/") + "text.xml");
         DataTable dtb = ds.Tables[0];
@@ -160,12 +157,10 @@ public partial class defaultPage : System.Web.UI.Page
                         cvBlackBold.InnerText = dr["value"].ToString();
                         break;
                     case "cvContact":
-                        strCV = dr["value"].ToString();
-                        cvContact.InnerHtml = HttpUtility.HtmlDecode(new XElement("HTMLMessage", new XCData(strCV)).Value);
+                        cvContact.InnerHtml = HttpUtility.HtmlDecode(new XElement("HTMLMessage", new XCData(dr["value"].ToString())).Value);
                         break;
                     case "cvAddress":
-                        strCBA = dr["value"].ToString();
-                        cvAddress.InnerHtml = HttpUtility.HtmlDecode(new XElement("HTMLMessage", new XCData(strCBA)).Value);
+                        cvAddress.InnerHtml = HttpUtility.HtmlDecode(new XElement("HTMLMessage", new XCData(dr["value"].ToString())).Value);
                         break;
                     case "cvLogoText":
                         cvLogoText.InnerText = dr["value"].ToString();
