@@ -340,7 +340,6 @@ namespace EvneRo
             }
             catch (Exception exc)
             {
-                string strMessage = exc.Message.ToString();
                 throw;
             }
         }

@@ -15,7 +15,6 @@ namespace EvneRo
 
             try
             {
-                string fileName = Path.GetFileName(Request.Files[0].FileName);
                 string guid = Guid.NewGuid().ToString();
                 string key = Request.Params["key"];
                 string extension = Path.GetExtension(Request.Files[0].FileName).ToLower();
