@@ -350,12 +350,12 @@ namespace EvneRo
             strb.Append(" ,");
         }
 
-        private void WriteColumnNameForReport(StreamWriter _writer)
+        private void WriteColumnNameForReport(StreamWriter writer)
         {
-            string writer = "Subscriber Name" + ", " + "Email";
+            string header = "Subscriber Name" + ", " + "Email";
 
-            _writer.Write(writer);
-            _writer.Write(Environment.NewLine);
+            writer.Write(header);
+            writer.Write(Environment.NewLine);
         }
 
         protected void btnLogout_Click(object sender, EventArgs e)
